@@ -147,9 +147,7 @@ public class PreloaderScript : MonoBehaviour
             PlayerPrefs.SetFloat("Autolevel", 0);
         }
 
-        // The key that is checked and the key that is written differ in the case of one letter, so
-        // this check stays false and the write runs on every launch.
-        if (PlayerPrefs.HasKey("NewHighscore") == false)
+        if (PlayerPrefs.HasKey("NewHighScore") == false)
         {
             PlayerPrefs.SetFloat("NewHighScore", 0);
         }

@@ -88,7 +88,7 @@ public class Store : MonoBehaviour
             FasterW.text = "Faster Weapons\n*Sold Out*";
             FasterWPrice.transform.parent.gameObject.SetActive(false);
         }
-        if (PlayerPrefs.GetFloat("StoreBiggerWeapons") < 2)
+        if (PlayerPrefs.GetFloat("StoreBiggerWeapons") < 3)
         { BiggerW.text = "Bigger Weapons\n" + (PlayerPrefs.GetFloat("StoreBiggerWeapons") + 0.5f) * 100 + "%"; }
         else
         {

@@ -1,17 +1,28 @@
 // Drives the example's scenes through the host loop, as a launch and a player would.
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public static class Game
 {
-    /// <summary>A launch from scene 0 with empty saves (or with the given ones), seeded.</summary>
-    public static void Launch(System.Action saves = null)
+    /// <summary>A fresh launch from scene 0, seeded, with empty saves or the given ones.</summary>
+    public static void Launch(Action saves = null)
     {
+        // A new process starts with the scripts' statics at their initial values.
+        LevelControl.CURLEVEL = 1;
+        LevelControl.KillCount = LevelControl.TempKillCount = 0;
+        LevelControl.BossAlive = LevelControl.DeadBossBool = false;
+        MainCharacter.SCORE = 0;
+        MainCharacter.DEAD = false;
+        CrossPlatformInputManager.SetAxis("Horizontal", 0);
+        CrossPlatformInputManager.SetAxis("Vertical", 0);
         Host.PrefsFile = null;
-        Random.InitState(7);
+        UnityEngine.Random.InitState(7);
         Scenes.Register();
         Host.Reset();
         saves?.Invoke();
@@ -19,9 +30,18 @@ public static class Game
         Host.Frame();
     }
 
+    /// <summary>Launches and goes on to the arena, half a second into its countdown (the weapons'
+    /// cooldowns are static and run down meanwhile).</summary>
+    public static void Arena(Action saves = null)
+    {
+        Launch(saves);
+        Run(0.5f);
+        Assert.Equal(2, Scene);
+    }
+
     public static void Run(float seconds)
     {
-        for (int i = 0; i < Mathf.CeilToInt(seconds / Host.Step); i++) Host.Frame();
+        for (int i = 0; i < (int)Math.Round(seconds / Host.Step); i++) Host.Frame();
         Assert.Empty(Host.Errors);
     }
 
@@ -30,12 +50,24 @@ public static class Game
     public static T Find<T>() where T : Component =>
         Host.SceneObjects().Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
 
-    /// <summary>Launches and plays on to the arena with its countdown over.</summary>
-    public static void Arena(System.Action saves = null)
+    public static int Count(string tag) => Host.SceneObjects().Count(o => o.tag == tag);
+
+    public static GameObject Player => GameObject.FindWithTag("DeathWorm");
+
+    public static Transform Spawn(Transform prefab, float x, float z, string tag = null)
     {
-        Launch(saves);
-        Run(0.1f);
-        Assert.Equal(2, Scene);
-        Run(4.1f);
+        Transform t = UnityEngine.Object.Instantiate(prefab, new Vector3(x, 1, z), Quaternion.identity);
+        if (tag != null) t.gameObject.tag = tag;
+        return t;
+    }
+
+    /// <summary>What the scripts log while the action runs.</summary>
+    public static string Log(Action action)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); } finally { Console.SetOut(console); }
+        return log.ToString();
     }
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 
+// Job 1: Start.
 public class StartTests
 {
     [Fact]
@@ -12,11 +13,26 @@ public class StartTests
         Assert.Equal(1f, PlayerPrefs.GetFloat("StoreBiggerWeapons"));
         Assert.Equal(1f, PlayerPrefs.GetFloat("CharacterLevel"));
         Assert.Equal(1f, PlayerPrefs.GetFloat("HealthBars"));
+        Assert.Equal(0f, PlayerPrefs.GetFloat("NewHighScore"));
         Game.Run(0.1f);
         Assert.Equal(2, Game.Scene);
         Assert.True(GameControl.Instance);
         Assert.True(GPServices.Instance);
         Assert.True(Game.Find<MainCharacter>());
         Assert.True(Social.localUser.authenticated);
+    }
+
+    [Fact]
+    public void LaterLaunchKeepsExistingSettings()
+    {
+        Game.Launch(() =>
+        {
+            PlayerPrefs.SetFloat("NewHighScore", 1);
+            PlayerPrefs.SetFloat("MusicVolume", 0.2f);
+            PlayerPrefs.SetFloat("Coins", 42);
+        });
+        Assert.Equal(1f, PlayerPrefs.GetFloat("NewHighScore"));
+        Assert.Equal(0.2f, PlayerPrefs.GetFloat("MusicVolume"));
+        Assert.Equal(42f, PlayerPrefs.GetFloat("Coins"));
     }
 }
