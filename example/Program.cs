@@ -18,7 +18,7 @@ public static class Program
         bool keys = args.Length == 0 && !Console.IsInputRedirected;
         var clock = Stopwatch.StartNew();
         int heldFrames = 0;
-        for (int frame = 1; frame < limit && !Host.QuitRequested; frame++)
+        for (int frame = 1; frame <= limit && !Host.QuitRequested; frame++)
         {
             if (keys)
             {
