@@ -13,7 +13,9 @@ public static class Program
     public static void Main(string[] args)
     {
         Host.PrefsFile = "playerprefs.txt";
-        Scenes.Launch();
+        Scenes.Register();
+        Host.Reset();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         int limit = args.Length > 0 ? int.Parse(args[0]) * FramesPerSecond : int.MaxValue;
         bool keys = args.Length == 0 && !Console.IsInputRedirected;
         var clock = Stopwatch.StartNew();

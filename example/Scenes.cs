@@ -16,20 +16,6 @@ public static class Scenes
         Host.AddScene(3, () => Make("MainMenu").AddComponent<MainMenu>());
     }
 
-    /// <summary>Resets the host and loads scene 0, as a launch does.</summary>
-    public static void Launch()
-    {
-        Register();
-        Host.Reset();
-        SceneManagerLoad(0);
-    }
-
-    static void SceneManagerLoad(int index)
-    {
-        UnityEngine.SceneManagement.SceneManager.LoadScene(index);
-        Host.Frame();
-    }
-
     public static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)
     {
         var go = new GameObject(name);
@@ -109,15 +95,13 @@ public static class Scenes
         return go;
     }
 
-    static GameObject Enemy<T>(string name, Transform explosion) where T : Component, new()
+    static T Enemy<T>(string name) where T : Component, new()
     {
         GameObject go = Prefab(name);
         go.layer = EnemyLayer;
-        go.AddComponent<T>();
         Body(go, 1f);
         Make("EnemyHealthBar", go, 0, 1.5f, 0);
-        typeof(T).GetField("explosion").SetValue(go.GetComponent<T>(), explosion);
-        return go;
+        return go.AddComponent<T>();
     }
 
     static void Arena()
@@ -145,16 +129,19 @@ public static class Scenes
         Fill(character);
 
         Transform explosion = Prefab("Explosion").transform;
-        GameObject melee = Enemy<EvilWormMelee>("EvilWormMelee", explosion);
-        GameObject spell = Enemy<EvilWormSpell>("EvilWormSpell", explosion);
-        spell.AddComponent<AudioSource>();
-        Make("spawnPoint", spell, 0, 0, 2.5f);
-        spell.GetComponent<EvilWormSpell>().bullitPrefab = Projectile<Fireball>("EnemyFireball", 0.3f, 0.5f).transform;
-        GameObject ranged = Enemy<EvilWormRanged>("EvilWormRanged", explosion);
-        ranged.AddComponent<AudioSource>();
-        Make("spawnPoint1", ranged, -0.5f, 0, 2.5f);
-        Make("spawnPoint2", ranged, 0.5f, 0, 2.5f);
-        ranged.GetComponent<EvilWormRanged>().bullitPrefab = Projectile<Bullet>("Bullet", 0.2f, 1).transform;
+        EvilWormMelee melee = Enemy<EvilWormMelee>("EvilWormMelee");
+        melee.explosion = explosion;
+        EvilWormSpell spell = Enemy<EvilWormSpell>("EvilWormSpell");
+        spell.explosion = explosion;
+        spell.gameObject.AddComponent<AudioSource>();
+        Make("spawnPoint", spell.gameObject, 0, 0, 2.5f);
+        spell.bullitPrefab = Projectile<Fireball>("EnemyFireball", 0.3f, 0.5f).transform;
+        EvilWormRanged ranged = Enemy<EvilWormRanged>("EvilWormRanged");
+        ranged.explosion = explosion;
+        ranged.gameObject.AddComponent<AudioSource>();
+        Make("spawnPoint1", ranged.gameObject, -0.5f, 0, 2.5f);
+        Make("spawnPoint2", ranged.gameObject, 0.5f, 0, 2.5f);
+        ranged.bullitPrefab = Projectile<Bullet>("Bullet", 0.2f, 1).transform;
 
         GameObject level = Make("LevelControl");
         LevelControl control = level.AddComponent<LevelControl>();

@@ -27,7 +27,6 @@ namespace UnityEngine
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
@@ -117,10 +116,6 @@ namespace UnityEngine
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public static bool operator ==(Color p, Color q) => p.r == q.r && p.g == q.g && p.b == q.b && p.a == q.a;
-        public static bool operator !=(Color p, Color q) => !(p == q);
-        public override bool Equals(object o) => o is Color c && this == c;
-        public override int GetHashCode() => HashCode.Combine(r, g, b, a);
     }
 
     public struct Color32
@@ -148,7 +143,7 @@ namespace UnityEngine
     {
         // Every frame is one fixed step, so this is also the step inside FixedUpdate.
         public static float deltaTime => Host.Step;
-        public static float time { get; internal set; }
+        internal static float time;
     }
 
     public static class Random
@@ -200,7 +195,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { values[key] = value; }
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static void DeleteAll() { values.Clear(); }
 
         public static void Save()
         {
@@ -517,7 +511,7 @@ namespace UnityEngine
         internal static void LoadScene(int buildIndex) { pendingScene = buildIndex; }
 
         /// <summary>Runs an action at the start of the next frame, as a service's answer arrives later.</summary>
-        public static void Later(Action action) { later.Add(action); }
+        internal static void Later(Action action) { later.Add(action); }
 
         /// <summary>Runs one frame of one fixed step.</summary>
         public static void Frame()

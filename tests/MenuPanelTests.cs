@@ -144,7 +144,6 @@ public class MenuPanelTests
         Assert.True(GameControl.Instance.PurchaseCoinsBool);
         Game.Run(0.04f);
         Assert.True(GameControl.Instance.PurchaseCoinsMenu.activeSelf);
-        store.BuyCoins();
     }
 
     [Fact]
