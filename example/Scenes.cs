@@ -1,4 +1,4 @@
-// The host's part: builds build scenes 0 to 3 from the game's own classes, as the Unity editor's
+// The host's part: builds scenes 0 to 3 from the game's own classes, as the Unity editor's
 // scene files would. Art and sound are blank placeholders.
 using System.Reflection;
 using UnityEngine;
@@ -16,7 +16,7 @@ public static class Scenes
         Host.AddScene(3, () => Make("MainMenu").AddComponent<MainMenu>());
     }
 
-    public static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)
+    static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)
     {
         var go = new GameObject(name);
         go.transform.parent = parent?.transform;
@@ -26,11 +26,9 @@ public static class Scenes
 
     static T With<T>(GameObject parent, string name) where T : Component, new() => Make(name, parent).AddComponent<T>();
 
-    static Collider Body(GameObject go, float radius)
+    static void Body(GameObject go, float radius)
     {
-        Collider c = go.AddComponent<Collider>();
-        c.radius = radius;
-        return c;
+        go.AddComponent<Collider>().radius = radius;
     }
 
     /// <summary>Gives every unset UI field of a script (Text, Image, Slider, GameObject) a child object of its own.</summary>
