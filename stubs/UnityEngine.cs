@@ -247,7 +247,7 @@ namespace UnityEngine
                             field.SetValue(pair.Value, mapped);
             copy.transform.position = position;
             copy.transform.rotation = rotation;
-            if (copy.activeSelf) Host.Activated(copy, true);
+            if (copy.activeSelf) Host.Activated(copy);
             return (T)map[original];
         }
 
@@ -306,7 +306,7 @@ namespace UnityEngine
             if (activeSelf == value) return;
             bool was = activeInHierarchy;
             activeSelf = value;
-            if (was != activeInHierarchy) Host.Activated(this, value);
+            if (value && !was && activeInHierarchy) Host.Activated(this);
         }
 
         public T AddComponent<T>() where T : Component, new()
@@ -319,8 +319,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : class => components.OfType<T>().FirstOrDefault();
 
-        public static GameObject FindWithTag(string tag) =>
-            Host.objects.FirstOrDefault(o => o.tag == tag && o.InScene && o.activeInHierarchy);
+        public static GameObject FindWithTag(string tag) => Host.SceneObjects().FirstOrDefault(o => o.tag == tag);
 
         internal GameObject CopyTree(Transform parent, Dictionary<Object, Object> map)
         {
@@ -504,7 +503,7 @@ namespace UnityEngine
         public static GameObject Prefab(GameObject go) { go.prefab = true; return go; }
 
         /// <summary>Live, active objects of the scene.</summary>
-        public static IEnumerable<GameObject> SceneObjects() => objects.Where(o => o.InScene && o.activeInHierarchy).ToList();
+        public static List<GameObject> SceneObjects() => objects.Where(o => o.InScene && o.activeInHierarchy).ToList();
 
         public static void Shutdown() { PlayerPrefs.Save(); }
 
@@ -557,7 +556,7 @@ namespace UnityEngine
         static List<Behaviour> LiveBehaviours() => Live<Behaviour>().Where(b => b.awoken).ToList();
 
         static List<T> Live<T>() where T : Component =>
-            objects.Where(o => o.InScene && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
+            SceneObjects().SelectMany(o => o.components.OfType<T>()).ToList();
 
         internal static void Destroy(Object obj, float t)
         {
@@ -575,12 +574,12 @@ namespace UnityEngine
         }
 
         // Awake then OnEnable on first activation, OnEnable again on later ones.
-        internal static void Activated(GameObject go, bool active)
+        internal static void Activated(GameObject go)
         {
-            if (!active || !go.InScene) return;
+            if (!go.InScene) return;
             foreach (Behaviour b in go.components.OfType<Behaviour>()) Wake(b);
             foreach (Transform child in go.transform.children.ToList())
-                if (child.gameObject.activeSelf) Activated(child.gameObject, true);
+                if (child.gameObject.activeSelf) Activated(child.gameObject);
         }
 
         internal static void Wake(Behaviour b)
