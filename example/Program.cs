@@ -1,14 +1,20 @@
 // The start: plays the Unity player's part. `dotnet run --project example` runs in real time with
-// the keyboard (arrows or WASD, 1/2/3 to fire, Esc for options); `-- N` runs N game seconds unpaced.
+// the keyboard (arrows or WASD, 1/2/3 to fire, Esc for options, Enter to press a button by name);
+// `-- N` runs N game seconds unpaced. Ctrl-C ends it as closing the player does: the saves are written.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
-using UnityStandardAssets.CrossPlatformInput;
+using UnityEngine.UI;
 
 public static class Program
 {
     const int FramesPerSecond = 50;
+    static bool pressed, textsDue;
+    static List<GameObject> shown = new List<GameObject>();
 
     public static void Main(string[] args)
     {
@@ -20,15 +26,30 @@ public static class Program
         bool keys = args.Length == 0 && !Console.IsInputRedirected;
         var clock = Stopwatch.StartNew();
         int heldFrames = 0;
-        for (int frame = 1; frame <= limit && !Host.QuitRequested; frame++)
+        bool stop = false, typing = false;
+        // Ctrl-C ends the loop, which then saves; while a line is typed no frame runs, so it saves at once.
+        Console.CancelKeyPress += (sender, e) => { if (typing) Host.Shutdown(); else { e.Cancel = true; stop = true; } };
+        for (int frame = 1; frame <= limit && !Host.QuitRequested && !stop; frame++)
         {
             if (keys)
             {
                 while (clock.Elapsed.TotalSeconds < frame * Host.Step) System.Threading.Thread.Sleep(1);
-                if (Console.KeyAvailable) { Press(Console.ReadKey(true).Key); heldFrames = 12; }
+                ConsoleKey key = Console.KeyAvailable ? Console.ReadKey(true).Key : 0;
+                if (key == ConsoleKey.Enter)
+                {
+                    Release();
+                    clock.Stop();
+                    Console.Write("press> ");
+                    typing = true;
+                    string line = Console.ReadLine();
+                    typing = false;
+                    if (!string.IsNullOrWhiteSpace(line)) PressButton(line);
+                    clock.Start();
+                }
+                else if (key != 0) { Press(key); heldFrames = 12; }
                 else if (heldFrames > 0 && --heldFrames == 0) Release();
             }
-            Host.Frame();
+            Frame();
             if (frame % FramesPerSecond == 0) Console.WriteLine(Status(frame / FramesPerSecond));
         }
         Host.Shutdown();
@@ -55,14 +76,67 @@ public static class Program
         foreach (string k in new[] { "1", "2", "3" }) Input.SetKey(k, false);
     }
 
+    /// <summary>Presses a button typed as `Script.Method`, or a slider as `Script.Method value`, as a
+    /// click does: calls that public method of the script on an active object of the scene.</summary>
+    public static void PressButton(string line)
+    {
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string[] name = (words.FirstOrDefault() ?? "").Split('.');
+        float[] values = words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : float.NaN).ToArray();
+        Type type = typeof(GameControl).Assembly.GetTypes().FirstOrDefault(t => t.Name == name[0]);
+        MethodInfo method = name.Length != 2 || type == null || !type.IsSubclassOf(typeof(MonoBehaviour)) ? null
+            : type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).FirstOrDefault(m =>
+                m.Name == name[1] && m.GetParameters().Select(p => p.ParameterType).SequenceEqual(values.Select(v => typeof(float))));
+        object script = method == null ? null : Host.SceneObjects()
+            .Select(o => typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(type).Invoke(o, null)).FirstOrDefault(c => c != null);
+        if (script == null || values.Any(float.IsNaN)) { Console.WriteLine($"no button {string.Join(" ", words)} is shown: nothing pressed"); return; }
+        Console.WriteLine($"pressed {string.Join(" ", words)}");
+        pressed = true;
+        try { method.Invoke(script, values.Cast<object>().ToArray()); }
+        catch (TargetInvocationException e) { Host.Errors.Add(e.InnerException); Console.Error.WriteLine(e.InnerException); }
+    }
+
+    /// <summary>Runs one frame. When a panel opens or a button is pressed, prints one line of texts per
+    /// shown panel a frame later, once the panel's scripts have drawn them.</summary>
+    public static void Frame()
+    {
+        Host.Frame();
+        List<GameObject> now = Panels();
+        if (textsDue) foreach (GameObject panel in now) Console.WriteLine(Texts(panel));
+        textsDue = pressed || now.Except(shown).Any();
+        pressed = false;
+        shown = now;
+    }
+
+    static List<GameObject> Panels()
+    {
+        GameControl game = GameControl.Instance;
+        if (game == null) return new List<GameObject>();
+        return new[] { game.OptionsMenu, game.StoreMenu, game.PurchaseCoinsMenu }.Where(p => p.activeSelf).ToList();
+    }
+
+    /// <summary>The panel's name, then each active Text field's name and text.</summary>
+    static string Texts(GameObject panel)
+    {
+        MonoBehaviour script = panel.GetComponent<MonoBehaviour>();
+        IEnumerable<string> texts = script.GetType().GetFields().Where(f => f.FieldType == typeof(Text))
+            .Select(f => (f.Name, text: (Text)f.GetValue(script))).Where(t => t.text.gameObject.activeInHierarchy)
+            .Select(t => $"{t.Name} \"{t.text.text?.Replace("\n", " ")}\"");
+        return $"  {panel.name}: " + string.Join(" | ", texts);
+    }
+
     public static string Status(int second)
     {
         int scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
         string line = $"{second,4}s scene {scene}";
         LevelControl level = Host.SceneObjects().Select(o => o.GetComponent<LevelControl>()).FirstOrDefault(c => c != null);
-        if (level == null) return line + $" | coins {PlayerPrefs.GetFloat("Coins")}";
+        string shownParts = string.Concat(Panels().Select(p => $" | {p.name} shown"));
+        if (level == null) return line + $" | coins {PlayerPrefs.GetFloat("Coins")}" + shownParts;
+        MainCharacter character = Host.SceneObjects().Select(o => o.GetComponent<MainCharacter>()).FirstOrDefault(c => c != null);
+        if (character != null && character.LevelUpButton.activeSelf) shownParts += " | LevelUpButton shown";
+        if (level.GetCoinsButton.activeSelf) shownParts += " | GetCoinsButton shown";
         int enemies = Host.SceneObjects().Count(o => o.GetComponent<EvilWormMelee>() != null || o.GetComponent<EvilWormSpell>() != null || o.GetComponent<EvilWormRanged>() != null);
         string stage = level.CountDownUI.activeSelf ? "countdown " + level.CountDownText.text : "level " + LevelControl.CURLEVEL;
-        return line + $" | {stage} | score {MainCharacter.SCORE} | coins {level.CoinsText.text} | HP {MainCharacter.CURHP:F0}/{MainCharacter.MAXHP:F0} | energy {MainCharacter.CUREP:F0} | enemies {enemies}";
+        return line + $" | {stage} | score {MainCharacter.SCORE} | coins {level.CoinsText.text} | HP {MainCharacter.CURHP:F0}/{MainCharacter.MAXHP:F0} | energy {MainCharacter.CUREP:F0} | enemies {enemies}" + shownParts;
     }
 }

@@ -62,6 +62,10 @@ public static class Scenes
         store.HelperWPrice.transform.parent = store.HelperWormPriceObject.transform;
         store.BiggerWPrice.transform.parent = store.BiggerWeaponPriceObject.transform;
         store.FasterWPrice.transform.parent = store.FasterWeaponPriceObject.transform;
+        // The scene's fixed labels: the points each pack grants and the price each button charges.
+        store.SPfive.text = "Stat Points +1"; store.SPten.text = "Stat Points +5"; store.SPtwentyfive.text = "Stat Points +10";
+        store.SPfivePrice.text = "700"; store.SPtenPrice.text = "3000"; store.SPtwentyfivePrice.text = "5000"; store.XPMPrice.text = "7500";
+        store.HelperWPrice.text = "10000"; store.BiggerWPrice.text = store.StrongerWPrice.text = store.FasterWPrice.text = "5000";
         store.StrongerWPrice.transform.parent = store.StrongerWeaponPriceObject.transform;
         game.PurchaseCoinsMenu = Make("PurchaseCoins", control);
         game.PurchaseCoinsMenu.AddComponent<PurchaseCoins>();

@@ -35,4 +35,22 @@ public class StartTests
         Assert.Equal(0.2f, PlayerPrefs.GetFloat("MusicVolume"));
         Assert.Equal(42f, PlayerPrefs.GetFloat("Coins"));
     }
+
+    [Fact]
+    public void TypedButtonPressesTheShownScriptAndPrintsItsPanel()
+    {
+        Game.Arena();
+        MainCharacter.CURHP = -5;
+        Game.Run(0.1f);
+        Assert.Equal(3, Game.Scene);
+        string log = Game.Log(() => { Program.PressButton("MainMenu.LoadStore"); Program.Frame(); Program.Frame(); });
+        Assert.True(GameControl.Instance.StoreMenu.activeSelf);
+        Assert.Contains("pressed MainMenu.LoadStore", log);
+        Assert.Contains("Store: Coins \"0\" | SPfive \"Stat Points +1\"", log);
+
+        log = Game.Log(() => { Program.PressButton("Options.ExitButton"); Program.Frame(); });
+        Assert.Contains("no button Options.ExitButton is shown", log);
+        Assert.False(Host.QuitRequested);
+        Assert.Empty(Host.Errors);
+    }
 }
