@@ -87,8 +87,7 @@ public static class Program
         MethodInfo method = name.Length != 2 || type == null || !type.IsSubclassOf(typeof(MonoBehaviour)) ? null
             : type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).FirstOrDefault(m =>
                 m.Name == name[1] && m.GetParameters().Select(p => p.ParameterType).SequenceEqual(values.Select(v => typeof(float))));
-        object script = method == null ? null : Host.SceneObjects()
-            .Select(o => typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(type).Invoke(o, null)).FirstOrDefault(c => c != null);
+        object script = method == null ? null : typeof(Program).GetMethod(nameof(Find)).MakeGenericMethod(type).Invoke(null, null);
         if (script == null || values.Any(float.IsNaN)) { Console.WriteLine($"no button {string.Join(" ", words)} is shown: nothing pressed"); return; }
         Console.WriteLine($"pressed {string.Join(" ", words)}");
         pressed = true;
@@ -125,14 +124,18 @@ public static class Program
         return $"  {panel.name}: " + string.Join(" | ", texts);
     }
 
+    /// <summary>The first such script on an active object of the scene.</summary>
+    public static T Find<T>() where T : Component =>
+        Host.SceneObjects().Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
+
     public static string Status(int second)
     {
         int scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
         string line = $"{second,4}s scene {scene}";
-        LevelControl level = Host.SceneObjects().Select(o => o.GetComponent<LevelControl>()).FirstOrDefault(c => c != null);
+        LevelControl level = Find<LevelControl>();
         string shownParts = string.Concat(Panels().Select(p => $" | {p.name} shown"));
         if (level == null) return line + $" | coins {PlayerPrefs.GetFloat("Coins")}" + shownParts;
-        MainCharacter character = Host.SceneObjects().Select(o => o.GetComponent<MainCharacter>()).FirstOrDefault(c => c != null);
+        MainCharacter character = Find<MainCharacter>();
         if (character != null && character.LevelUpButton.activeSelf) shownParts += " | LevelUpButton shown";
         if (level.GetCoinsButton.activeSelf) shownParts += " | GetCoinsButton shown";
         int enemies = Host.SceneObjects().Count(o => o.GetComponent<EvilWormMelee>() != null || o.GetComponent<EvilWormSpell>() != null || o.GetComponent<EvilWormRanged>() != null);

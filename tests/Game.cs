@@ -47,8 +47,7 @@ public static class Game
 
     public static int Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
 
-    public static T Find<T>() where T : Component =>
-        Host.SceneObjects().Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
+    public static T Find<T>() where T : Component => Program.Find<T>();
 
     public static int Count(string tag) => Host.SceneObjects().Count(o => o.tag == tag);
 
