@@ -70,6 +70,7 @@ public class EvilWormRanged : MonoBehaviour {
         }
 
         transform.LookAt(Move.DWPOSITION);
+        dist = Vector3.Distance(Move.DWPOSITION, transform.position);
         Healthbar = gameObject.transform.Find("EnemyHealthBar");
     }
 

@@ -69,6 +69,7 @@ public class EvilWormSpell : MonoBehaviour {
         }
 
         transform.LookAt(Move.DWPOSITION);
+        dist = Vector3.Distance(Move.DWPOSITION, transform.position);
         Healthbar = gameObject.transform.Find("EnemyHealthBar");
     }
 

@@ -288,7 +288,7 @@ public class LevelControl : MonoBehaviour
         //Check if the position is far away from the player
         //If too close, try again next frame
         if (SummonPointEnemy.x < Move.DWPOSITION.x - 10 || SummonPointEnemy.x > Move.DWPOSITION.x + 10
-             && SummonPointEnemy.z < Move.DWPOSITION.z - 10 || SummonPointEnemy.z > Move.DWPOSITION.z + 10)
+             || SummonPointEnemy.z < Move.DWPOSITION.z - 10 || SummonPointEnemy.z > Move.DWPOSITION.z + 10)
         {
             int RandomEnemy = UnityEngine.Random.Range(1, 4);
 

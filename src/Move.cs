@@ -99,9 +99,9 @@ public class Move : MonoBehaviour
                 transform.position = ClampDWPosition; 
             } 
         // Sets a floor at y 0.7 so the character cannot sink below the arena.
-        if (Move.DWPOSITION.y < 0.7f) 
+        if (transform.position.y < 0.7f) 
             { 
-                transform.position = new Vector3(Move.DWPOSITION.x, 0.7f, Move.DWPOSITION.z); 
+                transform.position = new Vector3(transform.position.x, 0.7f, transform.position.z); 
             } 
         // Knockback lasts a quarter second. During it the player moves up 9 and back 20 units per
         // second in local space.

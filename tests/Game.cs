@@ -19,6 +19,7 @@ public static class Game
         LevelControl.BossAlive = LevelControl.DeadBossBool = false;
         MainCharacter.SCORE = 0;
         MainCharacter.DEAD = false;
+        Move.DWPOSITION = Vector3.zero;
         CrossPlatformInputManager.SetAxis("Horizontal", 0);
         CrossPlatformInputManager.SetAxis("Vertical", 0);
         Host.PrefsFile = null;

@@ -30,8 +30,11 @@ public class PlayerTests
     {
         Game.Arena();
         Transform worm = Game.Player.transform;
+        Assert.Equal(new Vector3(0, 1, 0), worm.position);
         worm.position = new Vector3(60, 0.2f, 0);
-        Game.Run(0.1f);
+        Game.Run(0.04f);
+        Assert.Equal(new Vector3(55, 0.7f, 0), worm.position);
+        Game.Run(0.06f);
         Assert.Equal(new Vector3(55, 0.7f, 0), worm.position);
 
         worm.position = new Vector3(0, 1, 0);

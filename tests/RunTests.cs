@@ -34,6 +34,24 @@ public class RunTests
     }
 
     [Fact]
+    public void SpawnsTakeEveryPointOutsideTheSquareAroundThePlayer()
+    {
+        Game.Arena();
+        Game.Run(3.5f);
+        Game.Player.transform.position = new Vector3(-55, 1, 0);
+        LevelControl.Summon = 10;
+        var spawns = new System.Collections.Generic.Dictionary<GameObject, Vector3>();
+        for (int i = 0; i < 100; i++)
+        {
+            Host.Frame();
+            foreach (GameObject o in Host.SceneObjects().Where(o => o.layer == Scenes.EnemyLayer))
+                spawns.TryAdd(o, o.transform.position);
+        }
+        Assert.Equal(10, spawns.Count);
+        Assert.Contains(spawns.Values, p => p.x > -45 && p.z >= -10 && p.z <= 10);
+    }
+
+    [Fact]
     public void WeaponUnlocksAreSavedFromTheirLevels()
     {
         Game.Arena();
@@ -72,10 +90,11 @@ public class RunTests
         boss.GetComponent<EvilWormMelee>()?.Kill();
         boss.GetComponent<EvilWormSpell>()?.Kill();
         boss.GetComponent<EvilWormRanged>()?.Kill();
-        Game.Run(0.04f);
+        Game.Run(0.02f);
         Assert.False(LevelControl.BossAlive);
         Assert.Equal(6, LevelControl.CURLEVEL);
         Assert.Equal(3, LevelControl.Summon);
+        Game.Run(0.02f);
         Assert.True(level.GetCoinsButton.activeSelf);
         level.GetCoins();
         Game.Run(0.02f);
