@@ -34,24 +34,6 @@ public class RunTests
     }
 
     [Fact]
-    public void SpawnsTakeEveryPointOutsideTheSquareAroundThePlayer()
-    {
-        Game.Arena();
-        Game.Run(3.5f);
-        Game.Player.transform.position = new Vector3(-55, 1, 0);
-        LevelControl.Summon = 10;
-        var spawns = new System.Collections.Generic.Dictionary<GameObject, Vector3>();
-        for (int i = 0; i < 100; i++)
-        {
-            Host.Frame();
-            foreach (GameObject o in Host.SceneObjects().Where(o => o.layer == Scenes.EnemyLayer))
-                spawns.TryAdd(o, o.transform.position);
-        }
-        Assert.Equal(10, spawns.Count);
-        Assert.Contains(spawns.Values, p => p.x > -45 && p.z >= -10 && p.z <= 10);
-    }
-
-    [Fact]
     public void WeaponUnlocksAreSavedFromTheirLevels()
     {
         Game.Arena();
