@@ -1,4 +1,3 @@
-using System.Collections.Generic; 
 using UnityEngine; 
 using UnityStandardAssets.CrossPlatformInput; 
 using UnityEngine.SceneManagement; 
@@ -48,8 +47,6 @@ public class Move : MonoBehaviour
     private bool KnockBack = false; 
     private bool BeingKnockedBack = false; 
     private float seconds = 0; 
-    private Vector3 aa; 
-    private Vector3 bb; 
     private CharacterController controller; 
     private Transform Fireball1; 
     private Transform Fireball2; 
@@ -57,7 +54,6 @@ public class Move : MonoBehaviour
     private Transform EnergyBall; 
     private Transform Bomb01; 
     private AudioSource Audio; 
-    private static Dictionary<string, int> ff; 
     // Use this for initialization 
     void Start () 
     { 
@@ -71,27 +67,27 @@ public class Move : MonoBehaviour
     void FixedUpdate () 
 	{ 
         // Turn rate grows a quarter as fast as CSpeed; CSpeed 1 gives 1, CSpeed 5 gives 2.
-        float jk = (MainCharacter.CSpeed - 1) / 4 + 1; 
+        float turnFactor = (MainCharacter.CSpeed - 1) / 4 + 1; 
         // Touch joystick and keyboard are applied one after the other, so both inputs add
         // together.
-        transform.Rotate(0, CrossPlatformInputManager.GetAxis("Horizontal") * rotateSpeed*jk, 0); 
-        transform.Rotate(0, Input.GetAxis("Horizontal") * rotateSpeed*jk, 0); 
-        Vector3 fff = transform.TransformDirection(Vector3.forward); 
+        transform.Rotate(0, CrossPlatformInputManager.GetAxis("Horizontal") * rotateSpeed*turnFactor, 0); 
+        transform.Rotate(0, Input.GetAxis("Horizontal") * rotateSpeed*turnFactor, 0); 
+        Vector3 forward = transform.TransformDirection(Vector3.forward); 
         // SimpleMove applies gravity and ignores vertical speed; calling it twice per step sends
         // both inputs to the controller.
-        float useless = speed * MainCharacter.CSpeed * CrossPlatformInputManager.GetAxis("Vertical"); 
-        float curSpeed1 = speed * MainCharacter.CSpeed * Input.GetAxis("Vertical"); 
-        controller.SimpleMove(fff * curSpeed1); 
-        controller.SimpleMove(fff * useless); 
+        float touchSpeed = speed * MainCharacter.CSpeed * CrossPlatformInputManager.GetAxis("Vertical"); 
+        float keySpeed = speed * MainCharacter.CSpeed * Input.GetAxis("Vertical"); 
+        controller.SimpleMove(forward * keySpeed); 
+        controller.SimpleMove(forward * touchSpeed); 
             // Only the horizontal offset from the world origin counts: y is copied in, so the
             // subtraction leaves x and z.
-            Vector3 temppppss = new Vector3(0, 0, 0); 
-            temppppss.y = Move.DWPOSITION.y; 
-            Vector3 PositonRelativeToPlayer = Move.DWPOSITION - temppppss; 
+            Vector3 HeightOnly = new Vector3(0, 0, 0); 
+            HeightOnly.y = Move.DWPOSITION.y; 
+            Vector3 HorizontalPosition = Move.DWPOSITION - HeightOnly; 
             // Keeps the player within 55 units of the origin on the ground plane. For example,
             // (60, 2, 0) becomes (55, 2, 0).
-            PositonRelativeToPlayer = Vector3.ClampMagnitude(PositonRelativeToPlayer, 55); 
-            Vector3 ClampDWPosition = temppppss + PositonRelativeToPlayer; 
+            HorizontalPosition = Vector3.ClampMagnitude(HorizontalPosition, 55); 
+            Vector3 ClampDWPosition = HeightOnly + HorizontalPosition; 
             // Snaps only when the clamp changed the position, so the player is never teleported
             // while inside the arena.
             if (Move.DWPOSITION != ClampDWPosition) 
@@ -174,7 +170,7 @@ public class Move : MonoBehaviour
             { 
                 Audio.clip = FireballSound; 
                 Audio.Play(); 
-                Fireball1 = Instantiate(Fireball, characterPosition, transform.rotation) as Transform; 
+                Fireball1 = Instantiate(Fireball, characterPosition, transform.rotation); 
                 Fireball1.transform.localScale *= MainCharacter.StoreBiggerWeapons; 
                 Fireball1.gameObject.tag = "ffball"; 
                 Fireball1.GetComponent<Rigidbody>().AddForce(Fireball1.transform.forward * 3000 * MainCharacter.StoreFasterWeapons);  
@@ -183,8 +179,8 @@ public class Move : MonoBehaviour
                 // main shot.
                 if (PlayerPrefs.GetFloat("FireBall") == 1.0f) 
                 { 
-                    Fireball2 = Instantiate(Fireball, characterPosition, transform.rotation) as Transform; 
-                    Fireball3 = Instantiate(Fireball, characterPosition, transform.rotation) as Transform; 
+                    Fireball2 = Instantiate(Fireball, characterPosition, transform.rotation); 
+                    Fireball3 = Instantiate(Fireball, characterPosition, transform.rotation); 
                     Fireball2.transform.localScale *= MainCharacter.StoreBiggerWeapons; 
                     Fireball3.transform.localScale *= MainCharacter.StoreBiggerWeapons; 
                     Fireball2.gameObject.tag = "ffball"; 
@@ -226,7 +222,7 @@ public class Move : MonoBehaviour
                     { 
                         Audio.clip = EnergyBallSound; 
                         Audio.Play(); 
-                        EnergyBall = Instantiate(Electric, characterPosition, transform.rotation) as Transform; 
+                        EnergyBall = Instantiate(Electric, characterPosition, transform.rotation); 
                         EnergyBall.gameObject.tag = "feball"; 
                         EnergyBall.transform.localScale *= MainCharacter.StoreBiggerWeapons; 
                         // The push follows the player's facing, because the energy ball is spawned
@@ -245,7 +241,7 @@ public class Move : MonoBehaviour
                     { 
                         Audio.clip = EnergyBallSound; 
                         Audio.Play(); 
-                        EnergyBall = Instantiate(Electric, characterPosition, transform.rotation) as Transform; 
+                        EnergyBall = Instantiate(Electric, characterPosition, transform.rotation); 
                         EnergyBall.gameObject.tag = "feball";
                         EnergyBall.transform.localScale *= MainCharacter.StoreBiggerWeapons; 
                         EnergyBall.GetComponent<Rigidbody>().AddForce(transform.forward * 2000 * MainCharacter.StoreFasterWeapons);  
@@ -268,7 +264,7 @@ public class Move : MonoBehaviour
                         Audio.clip = BombSound; 
                         Audio.Play(); 
                         // Bombs get no force and no rotation, so they stay where they are spawned.
-                        Bomb01 = Instantiate(Bomb, characterPosition, Quaternion.identity) as Transform; 
+                        Bomb01 = Instantiate(Bomb, characterPosition, Quaternion.identity); 
                         Bomb01.transform.localScale *= MainCharacter.StoreBiggerWeapons; 
                         Bomb01.gameObject.tag = "Bomb"; 
                         MainCharacter.CUREP -= 50f; 
@@ -284,7 +280,7 @@ public class Move : MonoBehaviour
                     { 
                         Audio.clip = BombSound;
                         Audio.Play();
-                        Bomb01 = Instantiate(Bomb, characterPosition, Quaternion.identity) as Transform;
+                        Bomb01 = Instantiate(Bomb, characterPosition, Quaternion.identity);
                         Bomb01.transform.localScale *= MainCharacter.StoreBiggerWeapons;
                         Bomb01.gameObject.tag = "Bomb";
                         MainCharacter.CUREP -= 75;
@@ -334,14 +330,12 @@ public class Move : MonoBehaviour
             // Melee hits turn the player toward the attacker before knockback, so the push carries
             // the player away from it.
             case "emelee": 
-                Vector3 posss = hit.transform.position; 
-                transform.LookAt(posss); 
+                transform.LookAt(hit.transform.position); 
                 KnockBack = true; 
                 MainCharacter.CURHP -= Random.Range(10, 13) * (1 + 0.1f * LevelControl.CURLEVEL) / MainCharacter.CArmor; 
                 break; 
             case "emeleeBoss": 
-                Vector3 posss1 = hit.transform.position; 
-                transform.LookAt(posss1); 
+                transform.LookAt(hit.transform.position); 
                 KnockBack = true; 
                 MainCharacter.CURHP -= Random.Range(50, 70) * (1 + 0.1f * LevelControl.CURLEVEL) / MainCharacter.CArmor; 
                 break; 
