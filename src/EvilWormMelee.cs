@@ -13,7 +13,7 @@ public class EvilWormMelee : MonoBehaviour {
     bool damage, dead;
     bool HBTurnedOff = false;
     float EnemyMaxHealth, EnemyCurrentHealth;
-    float dt;
+    float BaseDamage;
     float Armor = 1.0f;
     float Speed = 3.0f;
     float Rotation = 1.2f;
@@ -138,10 +138,10 @@ public class EvilWormMelee : MonoBehaviour {
             critC = MainCharacter.CCritDamage;
         else
             critC = 1;
-        // Base damage is dt to 1.25 * dt, multiplied by player damage, crit and the store bonus,
-        // then divided by armour. For example, a bullet with dt 30 at level 5 with all multipliers
-        // at 1 does 20 to 25.
-        float dCalc = (UnityEngine.Random.Range(dt, dt * 1.25f) * MainCharacter.CDamage * critC * MainCharacter.StoreStrongerWeapons) / TempArmor;
+        // The roll is BaseDamage to 1.25 * BaseDamage, multiplied by player damage, crit and the
+        // store bonus, then divided by armour. For example, a bullet with base damage 30 at level 5
+        // with all multipliers at 1 does 20 to 25.
+        float dCalc = (UnityEngine.Random.Range(BaseDamage, BaseDamage * 1.25f) * MainCharacter.CDamage * critC * MainCharacter.StoreStrongerWeapons) / TempArmor;
         EnemyCurrentHealth -= dCalc;
         damage = false;
         }
@@ -196,12 +196,12 @@ public class EvilWormMelee : MonoBehaviour {
         switch (hit.tag)
         {
             case "ffball":
-                dt = 75f;
+                BaseDamage = 75f;
                 damage = true;
                 DamageFromPlayer();
                 break;
             case "feball":
-                dt = 50f;
+                BaseDamage = 50f;
                 damage = true;
                 DamageFromPlayer();
                 break;
@@ -219,7 +219,7 @@ public class EvilWormMelee : MonoBehaviour {
                 dead = true;
                 break;
             case "fbullet":
-                dt = 30f;
+                BaseDamage = 30f;
                 damage = true;
                 DamageFromPlayer();
                 break;

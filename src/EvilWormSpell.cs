@@ -19,7 +19,7 @@ public class EvilWormSpell : MonoBehaviour {
     bool damage, dead;
     bool HBTurnedOff = false;
     float EnemyMaxHealth, EnemyCurrentHealth;
-    float dt;
+    float BaseDamage;
     float Armor = 1.0f;
     float Speed = 2.75f;
     float Rotation = 1.1f;
@@ -184,9 +184,9 @@ public class EvilWormSpell : MonoBehaviour {
                 critC = MainCharacter.CCritDamage;
             else
                 critC = 1;
-            // The damage spread is dt to 1.25 * dt, times the player multipliers, divided by
-            // level-scaled armour.
-            float dCalc = (UnityEngine.Random.Range(dt, dt * 1.25f) * MainCharacter.CDamage * critC * MainCharacter.StoreStrongerWeapons) / TempArmor;
+            // The damage spread is BaseDamage to 1.25 * BaseDamage, times the player multipliers,
+            // divided by level-scaled armour.
+            float dCalc = (UnityEngine.Random.Range(BaseDamage, BaseDamage * 1.25f) * MainCharacter.CDamage * critC * MainCharacter.StoreStrongerWeapons) / TempArmor;
             EnemyCurrentHealth -= dCalc;
             damage = false;
         }
@@ -239,12 +239,12 @@ public class EvilWormSpell : MonoBehaviour {
         switch (hit.tag)
         {
             case "ffball":
-                dt = 75f;
+                BaseDamage = 75f;
                 damage = true;
                 DamageFromPlayer();
                 break;
             case "feball":
-                dt = 50f;
+                BaseDamage = 50f;
                 damage = true;
                 DamageFromPlayer();
                 break;
@@ -264,7 +264,7 @@ public class EvilWormSpell : MonoBehaviour {
                 dead = true;
                 break;
             case "fbullet":
-                dt = 30f;
+                BaseDamage = 30f;
                 damage = true;
                 DamageFromPlayer();
                 break;
