@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8 and 9: enemies and projectiles.
+// Enemies and projectiles.
 public class EnemyTests
 {
     static LevelControl Level => Game.Find<LevelControl>();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 16 and 17: camera and followers, spawn platform.
+// Camera and followers, spawn platform.
 public class FollowTests
 {
     [Fact]

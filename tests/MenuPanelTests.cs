@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Jobs 10 to 15: sound settings, options, store, rewarded ad, purchases, Play Games.
+// Sound settings, options, store, rewarded ad, purchases, Play Games.
 public class MenuPanelTests
 {
     static Options OpenOptions()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 2: Menus.
+// Menus.
 public class MenuTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 
-// Jobs 4 to 7: moving, weapons, taking damage, character.
+// Moving, weapons, taking damage, character.
 public class PlayerTests
 {
     [Fact]

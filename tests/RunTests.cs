@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 3: A run.
+// A run.
 public class RunTests
 {
     static int Enemies() => Host.SceneObjects().Count(o => o.GetComponent<EvilWormMelee>() || o.GetComponent<EvilWormSpell>() || o.GetComponent<EvilWormRanged>());

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 1: Start.
+// Start.
 public class StartTests
 {
     [Fact]
