@@ -424,9 +424,17 @@ namespace UnityEngine
 
     public class CharacterController : Component
     {
+        float fallSpeed, leftAtY = float.NaN;
+
+        // As the engine's, applies gravity and ignores vertical speed: the fall speed grows by 9.81
+        // a second each second, and starts from zero once something holds or lifts the body, that
+        // is, once it is not where the last call left it.
         public bool SimpleMove(Vector3 speed)
         {
-            transform.position += new Vector3(speed.x, 0, speed.z) * Time.deltaTime;
+            if (transform.position.y != leftAtY) fallSpeed = 0;
+            fallSpeed += 9.81f * Time.deltaTime;
+            transform.position += new Vector3(speed.x, -fallSpeed, speed.z) * Time.deltaTime;
+            leftAtY = transform.position.y;
             return true;
         }
     }

@@ -30,7 +30,7 @@ public class PlayerTests
     {
         Game.Arena();
         Transform worm = Game.Player.transform;
-        Assert.Equal(new Vector3(0, 1, 0), worm.position);
+        Assert.Equal(new Vector3(0, 0.7f, 0), worm.position);
         worm.position = new Vector3(60, 0.2f, 0);
         Game.Run(0.04f);
         Assert.Equal(new Vector3(55, 0.7f, 0), worm.position);
@@ -43,6 +43,8 @@ public class PlayerTests
         Game.Run(0.3f);
         Assert.True(worm.position.z < -1);
         Assert.True(MainCharacter.CURHP < MainCharacter.MAXHP - 9);
+        Game.Run(0.4f);
+        Assert.Equal(0.7f, worm.position.y);
     }
 
     [Fact]
